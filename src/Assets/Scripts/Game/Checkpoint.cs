@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Checkpoint : MonoBehaviour {
+
+    public bool isTriggered;
+    void OnTriggerEnter(Collider other) {
+        if(other.gameObject.tag == "Player") {
+            isTriggered = true;
+            this.gameObject.SetActive(false);
+            transform.parent.SendMessage("CheckpointTriggered");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CarLocked : MonoBehaviour {
+
+    public bool carLocked;
+    public int carPrice;
+    public int carIndex;
+	
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using System;
+
+public class BuildBehaviour : MonoBehaviour {
+    public string bundleName = "com.example.game";
+    public string buildVersion = "1.0";
+    public int code = 1;
+
+    void Awake() {
+        Build.BundleName = bundleName;
+        Build.Version = buildVersion;
+        Build.Code = code;
+
+        print(Build.Version);
+    }
+}
+
+public abstract class Build {
+	public static string BundleName { get; internal set; }
+	public static string Version { get; internal set; }
+	public static int Code { get; internal set; }
+	
+	protected Build() {}
+}
