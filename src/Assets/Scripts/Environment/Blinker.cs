@@ -64,7 +64,7 @@ public class Blinker : MonoBehaviour
     {
         this.enabled = enabled;
 
-        if (enable)
+        if (enabled)
             Play();
         else
             Stop();

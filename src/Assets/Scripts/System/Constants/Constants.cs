@@ -12,6 +12,10 @@ public static class Constants {
     public static string CAR_DAMAGE_PREF = "CarDamage";
     public static string TRANSMISSION_PREF = "Transmission";
     public static string CONTROL_TYPE_PREF = "ControlType";
+    public static string NICKNAME_PREF = "Nickname";
+    public static string CURRENT_CAR_PREF = "CurrentCar";
+    public static string CAR_NUMBER_PREF = "CarNumber";
+    public static string GASOLINE_CANS_PREF = "GasolineCans";
 
     public const string SHADOWS_PREF = "Shadows";
     public const string HANDS_PREF = "HandsVisible";

@@ -196,6 +196,7 @@ public class CarBehaviour : MonoBehaviour
             hornSource = gameObject.AddComponent<AudioSource>();
             
         hornSource.clip = regularHornClip;
+        hornSource.enabled = false;
     }
 
     void Update()

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Mission : MonoBehaviour
+{
+    public Transform player { get; private set; }
+
+    public void SetPlayer(Transform player)
+    {
+        this.player = player;
+    }
+}
