@@ -66,7 +66,7 @@ public static class PhotonNetwork
         {
             PhotonServer.rooms[roomName] = joined = new Room { name = roomName, MaxPlayers = roomOptions.MaxPlayers };
         }
-        if (joined.PlayerCount >= joined.MaxPlayers)
+        if (joined.MaxPlayers > 0 && joined.PlayerCount >= joined.MaxPlayers)
         {
             return PhotonHandler.Send("OnPhotonJoinRoomFailed", new object[] { (short)32765, "Game full" });
         }
