@@ -64,9 +64,10 @@ public static class Host
         }
         Call("FixedUpdate");
         inside.RemoveWhere(p => !p.Item1.live || !p.Item2.live);
+        Collider[] others = Live<Collider>(c => !c.isTrigger);
         foreach (Collider trigger in Live<Collider>(c => c.isTrigger))
         {
-            foreach (Collider other in Live<Collider>(c => !c.isTrigger && c.gameObject != trigger.gameObject))
+            foreach (Collider other in others.Where(c => c.gameObject != trigger.gameObject))
             {
                 bool entered = Vector3.Distance(trigger.transform.position, other.transform.position) <= trigger.radius;
                 if (entered ? inside.Add((trigger, other)) : inside.Remove((trigger, other)))

@@ -113,8 +113,11 @@ public sealed class GameObject : Object
 
     public void SetActive(bool value)
     {
-        isActive = value;
-        Host.Refresh(this);
+        if (isActive != value)
+        {
+            isActive = value;
+            Host.Refresh(this);
+        }
     }
 
     public T AddComponent<T>() where T : Component, new()
@@ -164,8 +167,11 @@ public class Behaviour : Component
         get => isEnabled;
         set
         {
-            isEnabled = value;
-            Host.Refresh(gameObject);
+            if (isEnabled != value)
+            {
+                isEnabled = value;
+                Host.Refresh(gameObject);
+            }
         }
     }
 
