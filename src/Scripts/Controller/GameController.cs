@@ -169,7 +169,7 @@ public class GameController : MonoBehaviour
     private GameObject SpawnPlayer(Transform position)
     {
         GameObject _player = allCars[PlayerInfo.CurrentCarIndex];
-        GameObject _instance = Instantiate(_player, spawnPoints[startPosition].position, spawnPoints[startPosition].rotation) as GameObject;
+        GameObject _instance = Instantiate(_player, spawnPoints[startPosition].position, spawnPoints[startPosition].rotation);
         vehicleController = _instance.GetComponent<VehicleController>();
         mobileInput = _instance.GetComponent<VehicleStandardInput>();
 
@@ -231,7 +231,7 @@ public class GameController : MonoBehaviour
                 break;
         }
         
-        GameObject _instance = Instantiate(_car, position.position, position.rotation) as GameObject;
+        GameObject _instance = Instantiate(_car, position.position, position.rotation);
         _instance.GetComponent<Gasoline>().enabled = false;
 
         Destroy(_instance.GetComponent<VehicleStandardInput>());

@@ -147,7 +147,7 @@ public class GameController3 : PhotonMatchmakerBehaviour
 
             case MatchmakerEventType.DISCONNECTED:
 
-                OG.SceneLoader.LoadScene(OGScene.GARAGE, true, true);
+                SceneLoader.LoadScene(OGScene.GARAGE, true, true);
 
                 break;
         }
@@ -182,7 +182,7 @@ public class GameController3 : PhotonMatchmakerBehaviour
         }
         else
         {
-            _instance = Instantiate(OGResources.Cars.GetAll()[PlayerInfo.CurrentCarIndex], position, rotation) as GameObject;
+            _instance = Instantiate(OGResources.Cars.GetAll()[PlayerInfo.CurrentCarIndex], position, rotation);
         }
 
         AvailableColors _availableColors = _instance.GetComponent<AvailableColors>();
@@ -212,13 +212,13 @@ public class GameController3 : PhotonMatchmakerBehaviour
 
         cameraController.target = car;
 
-        Mission[] _missions = FindObjectsOfType<Mission>() as Mission[];
+        Mission[] _missions = FindObjectsOfType<Mission>();
         foreach(Mission _mission in _missions)
         {
             _mission.SetPlayer(car);
         }
 
-        raceInfo = FindObjectsOfType<RaceInfo>() as RaceInfo[];
+        raceInfo = FindObjectsOfType<RaceInfo>();
         foreach(RaceInfo _race in raceInfo)
         {
             _race.onRaceEnter += Info_onRaceEnter; 
