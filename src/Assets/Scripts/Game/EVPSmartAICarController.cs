@@ -48,19 +48,19 @@ public class EVPSmartAICarController : SAICSmartAICar
 
     protected override void Navigation()
     {
-        int totalWaypointsPassed = this.totalWaypointPassed;
+        int waypointsPassedBefore = totalWaypointPassed;
 
         base.Navigation();
 
-        if (totalWaypointsPassed != this.totalWaypointPassed)
+        if (waypointsPassedBefore != totalWaypointPassed)
         {
             lastWaypointPassTime = Time.realtimeSinceStartup;
 
-            int counter = currentWaypoint == 0 ? waypointsContainer.waypoints.Count - 1 : currentWaypoint - 1;
+            int previousWaypoint = currentWaypoint == 0 ? waypointsContainer.waypoints.Count - 1 : currentWaypoint - 1;
 
             waypointDistancePassed += waypointDistance;
 
-            waypointDistance = Vector3.Distance(waypointsContainer.waypoints[currentWaypoint].transform.position, waypointsContainer.waypoints[counter].transform.position);
+            waypointDistance = Vector3.Distance(waypointsContainer.waypoints[currentWaypoint].transform.position, waypointsContainer.waypoints[previousWaypoint].transform.position);
         }
 
         distanceToWaypoint = waypointDistance - Vector3.Distance(waypointsContainer.waypoints[currentWaypoint].transform.position, transform.position);
