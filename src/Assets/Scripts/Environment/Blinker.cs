@@ -11,7 +11,7 @@ public class Blinker : MonoBehaviour
 
     public float lightIntensity;
 
-    bool enable;
+    bool isOn;
 
     private float time;
     private bool blink;
@@ -52,9 +52,9 @@ public class Blinker : MonoBehaviour
 
     public void OnOff()
     {
-        enable = !enable;
+        isOn = !isOn;
 
-        if (enable)
+        if (isOn)
             Play();
         else
             Stop();
