@@ -6,7 +6,7 @@ public static class OGResources
 {
     public static class Cars
     {
-            public static GameObject[] GetAll()
+        public static GameObject[] GetAll()
         {
             return Resources.LoadAll<GameObject>("Cars");
         }
